@@ -63,13 +63,11 @@ public class ClickEpontos : MonoBehaviour
         if (Button3d.GetComponent<ClickEpontos>().Enter == true)
         {
             Clicked = false;
-            Destroy(AtualBall);
-            // The label shows the score before this hit's 9 points, e.g. 18 stored becomes 27 but
-            // "Points: 18" is shown.
+            Destroy(Button3d.GetComponent<ClickEpontos>().AtualBall);
             Points = PlayerPrefs.GetInt("Points");            
             PlayerPrefs.SetInt("Points", Points + 9);
-            Pontuacao.text = "Points: " + Points;
-            Enter = false;
+            Pontuacao.text = "Points: " + (Points + 9);
+            Button3d.GetComponent<ClickEpontos>().Enter = false;
 
             // A hit clears the miss streak, so only consecutive misses count toward MaximoErros.
             PlayerPrefs.SetInt("Erros", 0);

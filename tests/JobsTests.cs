@@ -43,4 +43,23 @@ public class JobsTests
         Assert.Same(Jogo.Menu.Musicas[0], musica.clip);
         Assert.True(musica.isPlaying);
     }
+
+    [Fact] // J8
+    public void TapScoresTheNoteInTheZoneElseCountsAMiss()
+    {
+        Duelo();
+        Ate(() => Jogo.Zona.Enter);
+        var nota = Jogo.Zona.AtualBall;
+        Tocar(1);
+        Assert.True(nota == null);
+        Assert.Equal("Points: 9", Jogo.Toque.Pontuacao.text);
+        Assert.Equal(0, PlayerPrefs.GetInt("Erros"));
+        Assert.False(Jogo.Erro.isPlaying);
+        Assert.Equal(-3.48f, Jogo.Zona.transform.position.y);
+        Jogo.Esperar(1.1f);
+        Assert.Equal(-3.23f, Jogo.Zona.transform.position.y);
+        Tocar(1);
+        Assert.Equal("Points: 9", Jogo.Toque.Pontuacao.text);
+        Assert.Equal(1, PlayerPrefs.GetInt("Erros"));
+    }
 }
