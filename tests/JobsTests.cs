@@ -29,6 +29,45 @@ public class JobsTests
         for (int i = 0; i < vezes; i++) Jogo.Comando("tap");
     }
 
+    [Fact] // J1
+    public void MenuShowsBalanceAndHidesOwnedSongsButtons()
+    {
+        Jogo.Iniciar();
+        PlayerPrefs.SetInt("Tickets", 5);
+        PlayerPrefs.SetString("21", "1");
+        Jogo.Quadro(Jogo.Passo);
+        Assert.Equal("x5", Jogo.Menu.TicketsText.text);
+        Assert.False(Jogo.Menu.Download[20].gameObject.activeSelf);
+        Assert.Equal(20, Jogo.Menu.Download.Count(b => b.gameObject.activeSelf));
+    }
+
+    [Fact] // J2
+    public void AdGrantsATicketOnlyAfterStartInitializedTheService()
+    {
+        Jogo.Iniciar();
+        Engine.Restart();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
+        Jogo.Menu.Ads();
+        Assert.Equal(0, PlayerPrefs.GetInt("Tickets"));
+        Jogo.Quadro(Jogo.Passo);
+        Jogo.Comando("ad");
+        Assert.Equal(1, PlayerPrefs.GetInt("Tickets"));
+    }
+
+    [Fact] // J3
+    public void UnlockTakesThePriceOnlyWithEnoughTickets()
+    {
+        Jogo.Iniciar();
+        PlayerPrefs.SetInt("Tickets", 5);
+        Jogo.Quadro(Jogo.Passo);
+        Jogo.Comando("unlock 4 3");
+        Assert.Equal("1", PlayerPrefs.GetString("4"));
+        Assert.Equal(2, PlayerPrefs.GetInt("Tickets"));
+        Jogo.Comando("unlock 5 3");
+        Assert.Equal("", PlayerPrefs.GetString("5"));
+        Assert.Equal(2, PlayerPrefs.GetInt("Tickets"));
+    }
+
     [Theory] // J4
     [InlineData(2)]
     [InlineData(3)]
@@ -42,6 +81,39 @@ public class JobsTests
         var musica = t.Player.GetComponent<AudioSource>();
         Assert.Same(Jogo.Menu.Musicas[0], musica.clip);
         Assert.True(musica.isPlaying);
+    }
+
+    [Fact] // J5
+    public void FechaQuits()
+    {
+        Jogo.Iniciar();
+        Jogo.Comando("quit");
+        Assert.True(Jogo.Fechou);
+    }
+
+    [Fact] // J6
+    public void NotesSpawnAtTheSpawnerAfterTheDelayThenOncePerGap()
+    {
+        Duelo();
+        Jogo.Esperar(0.9f);
+        Assert.Empty(Notas);
+        Ate(() => Notas.Length == 1);
+        Assert.Equal(Jogo.Notas.transform.position.y, Notas[0].transform.position.y);
+        Jogo.Esperar(0.9f);
+        Assert.Single(Notas);
+        Ate(() => Notas.Length == 2);
+    }
+
+    [Fact] // J7
+    public void NoteLeavingTheZoneUntappedIsDestroyedWithTheErrorSound()
+    {
+        Duelo();
+        Ate(() => Jogo.Zona.Enter);
+        var nota = Jogo.Zona.AtualBall;
+        Assert.False(Jogo.Erro.isPlaying);
+        Ate(() => !Jogo.Zona.Enter);
+        Assert.True(nota == null);
+        Assert.True(Jogo.Erro.isPlaying);
     }
 
     [Fact] // J8
@@ -61,5 +133,45 @@ public class JobsTests
         Tocar(1);
         Assert.Equal("Points: 9", Jogo.Toque.Pontuacao.text);
         Assert.Equal(1, PlayerPrefs.GetInt("Erros"));
+    }
+
+    [Fact] // J9
+    public void RoundIsLostOnTheTapAfterMaximoErrosStraightMisses()
+    {
+        Duelo();
+        Tocar(3);
+        Assert.False(Jogo.Tabuleta.Perdeu.activeSelf);
+        Tocar(1);
+        Assert.True(Jogo.Tabuleta.Perdeu.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(0f, AudioListener.volume);
+    }
+
+    [Fact] // J10
+    public void SongEndingWhileAliveWinsOneTicketOnce()
+    {
+        Duelo();
+        Jogo.Esperar(31f);
+        Assert.True(Jogo.Tabuleta.Venceu.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Jogo.Esperar(1f);
+        Assert.Equal(1, PlayerPrefs.GetInt("Tickets"));
+    }
+
+    [Fact] // J11
+    public void RetryStartsAfreshAndMenuKeepsOnePlayer()
+    {
+        Duelo();
+        Ate(() => Jogo.Zona.Enter);
+        Tocar(5);
+        Assert.True(Jogo.Tabuleta.Perdeu.activeSelf);
+        Jogo.Comando("scene Duel");
+        Assert.Equal(0, PlayerPrefs.GetInt("Points"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Erros"));
+        Assert.Equal(1f, AudioListener.volume);
+        Assert.Equal(1f, Time.timeScale);
+        Jogo.Comando("scene Menu");
+        Assert.Single(GameObject.FindGameObjectsWithTag("MusicaPlayer"));
+        Assert.Equal(1f, Time.timeScale);
     }
 }
