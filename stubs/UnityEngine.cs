@@ -199,12 +199,14 @@ namespace UnityEngine
                 from trigger in colliders where trigger.isTrigger
                 from other in colliders where other != trigger && Overlap(trigger, other)
                 select (trigger, other));
-            foreach (var (trigger, other) in now.Except(touching))
-                trigger.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(s => Send(s, "OnTriggerEnter", other));
+            foreach (var (trigger, other) in now.Except(touching)) SendToScripts(trigger, "OnTriggerEnter", other);
             foreach (var (trigger, other) in touching.Except(now).Where(p => p.Item1 != null && p.Item2 != null))
-                trigger.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(s => Send(s, "OnTriggerExit", other));
+                SendToScripts(trigger, "OnTriggerExit", other);
             touching = now;
         }
+
+        static void SendToScripts(Collider trigger, string message, Collider other) =>
+            trigger.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(s => Send(s, message, other));
 
         static bool Overlap(Collider a, Collider b)
         {
