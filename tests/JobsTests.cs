@@ -128,11 +128,11 @@ public class JobsTests
         Assert.Equal(0, PlayerPrefs.GetInt("Erros"));
         Assert.False(Jogo.Erro.isPlaying);
         Assert.Equal(-3.48f, Jogo.Zona.transform.position.y);
-        Jogo.Esperar(1.1f);
-        Assert.Equal(-3.23f, Jogo.Zona.transform.position.y);
         Tocar(1);
         Assert.Equal("Points: 9", Jogo.Toque.Pontuacao.text);
         Assert.Equal(1, PlayerPrefs.GetInt("Erros"));
+        Jogo.Esperar(1.1f);
+        Assert.Equal(-3.23f, Jogo.Zona.transform.position.y);
     }
 
     [Fact] // J9
