@@ -114,9 +114,10 @@ public class ClickEpontos : MonoBehaviour
         {
             if (other.transform == BallTouch.transform)
             {
-                // A note leaving the zone untapped is destroyed and plays the error sound.
-                Enter = false;               
-                Destroy(AtualBall);
+                // A note leaving the zone untapped is destroyed and plays the error sound; Enter stays
+                // while a newer note is still in the zone.
+                if (BallTouch == AtualBall) Enter = false;
+                Destroy(BallTouch);
                 Error.Play();
             }
         }

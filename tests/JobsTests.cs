@@ -116,6 +116,16 @@ public class JobsTests
         Assert.True(Jogo.Erro.isPlaying);
     }
 
+    [Fact] // J7, two notes in the zone at once
+    public void OlderNoteLeavingIsDestroyedAndTheNewerStaysMarked()
+    {
+        Duelo();
+        Jogo.Notas.TempoA = Jogo.Notas.TempoB = 0.5f;
+        Ate(() => Jogo.Erro.isPlaying);
+        Assert.True(Jogo.Zona.Enter);
+        Assert.True(Jogo.Zona.AtualBall != null);
+    }
+
     [Fact] // J8
     public void TapScoresTheNoteInTheZoneElseCountsAMiss()
     {
