@@ -40,12 +40,15 @@ public class MusicaPlayAndDownload : MonoBehaviour
     {
         if (Advertisement.IsReady())
         {
-            Advertisement.Show("rewardedVideo");
-            // The ticket is granted when the ad is shown, not when it completes, and this local
-            // hides the Tickets field.
-            int Tickets = PlayerPrefs.GetInt("Tickets");
-            int TicketsNow = Tickets + 1;
-            PlayerPrefs.SetInt("Tickets", TicketsNow);
+            // The ticket is granted only for an ad watched to its end; this local hides the Tickets
+            // field.
+            Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = Resultado =>
+            {
+                if (Resultado != ShowResult.Finished) return;
+                int Tickets = PlayerPrefs.GetInt("Tickets");
+                int TicketsNow = Tickets + 1;
+                PlayerPrefs.SetInt("Tickets", TicketsNow);
+            } });
         }
     }
     public void Dificuldade(int Difi)

@@ -1,4 +1,5 @@
-// Stand-in for the engine's ad service: nothing is shown, and ads are ready once the service is initialized.
+// Stand-in for the engine's ad service: nothing is shown, ads are ready once the service is initialized
+// and end at once with result, Finished unless a test sets another.
 namespace UnityEngine.Advertisements
 {
     public static class Advertisement
@@ -6,6 +7,14 @@ namespace UnityEngine.Advertisements
         internal static bool initialized;
         public static void Initialize(string gameId) => initialized = true;
         public static bool IsReady() => initialized;
-        public static void Show(string placementId) { }
+        public static ShowResult result = ShowResult.Finished;
+        public static void Show(string placementId, ShowOptions options) => options.resultCallback(result);
+    }
+
+    public enum ShowResult { Failed, Skipped, Finished }
+
+    public class ShowOptions
+    {
+        public System.Action<ShowResult> resultCallback;
     }
 }

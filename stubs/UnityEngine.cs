@@ -172,6 +172,7 @@ namespace UnityEngine
             objects.ToList().ForEach(Object.Destroy);
             PlayerPrefs.values.Clear();
             Advertisements.Advertisement.initialized = false;
+            Advertisements.Advertisement.result = Advertisements.ShowResult.Finished;
             Time.timeScale = AudioListener.volume = 1f;
             clock = 0;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 // The engine's state is static: one test at a time.
@@ -50,6 +51,9 @@ public class JobsTests
         Jogo.Menu.Ads();
         Assert.Equal(0, PlayerPrefs.GetInt("Tickets"));
         Jogo.Quadro(Jogo.Passo);
+        Jogo.Comando("ad");
+        Assert.Equal(1, PlayerPrefs.GetInt("Tickets"));
+        Advertisement.result = ShowResult.Skipped;
         Jogo.Comando("ad");
         Assert.Equal(1, PlayerPrefs.GetInt("Tickets"));
     }
