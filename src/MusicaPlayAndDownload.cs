@@ -66,10 +66,9 @@ public class MusicaPlayAndDownload : MonoBehaviour
         // Uses the field refreshed in Update, so it may lag the stored balance by one frame.
         if(Tickets >= Valore)
         {
-            string A = Musica;
             // The song name is the PlayerPrefs key; Update treats "1" under keys "1" to "21" as
             // owned.
-            PlayerPrefs.SetString(string.Empty + A, "1");
+            PlayerPrefs.SetString(Musica, "1");
             Baixando = true;
 
             int Tickets = PlayerPrefs.GetInt("Tickets");
