@@ -7,7 +7,7 @@ using Xunit;
 // The engine's state is static: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of ../shared/GAME.md, through the start's layouts, frames and commands.</summary>
+/// <summary>The jobs, through the start's layouts, frames and commands.</summary>
 public class JobsTests
 {
     static GameObject[] Notas => GameObject.FindGameObjectsWithTag("Ball");
@@ -30,7 +30,7 @@ public class JobsTests
         for (int i = 0; i < vezes; i++) Jogo.Comando("tap");
     }
 
-    [Fact] // J1
+    [Fact]
     public void MenuShowsBalanceAndHidesOwnedSongsButtons()
     {
         Jogo.Iniciar();
@@ -42,7 +42,7 @@ public class JobsTests
         Assert.Equal(20, Jogo.Menu.Download.Count(b => b.gameObject.activeSelf));
     }
 
-    [Fact] // J2
+    [Fact]
     public void AdGrantsATicketOnlyAfterStartInitializedTheService()
     {
         Jogo.Iniciar();
@@ -58,7 +58,7 @@ public class JobsTests
         Assert.Equal(1, PlayerPrefs.GetInt("Tickets"));
     }
 
-    [Fact] // J3
+    [Fact]
     public void UnlockTakesThePriceOnlyWithEnoughTickets()
     {
         Jogo.Iniciar();
@@ -72,7 +72,7 @@ public class JobsTests
         Assert.Equal(2, PlayerPrefs.GetInt("Tickets"));
     }
 
-    [Theory] // J4
+    [Theory]
     [InlineData(2)]
     [InlineData(3)]
     public void PlayLoadsDuelWithTheDifficultysBoardsAndPlaysTheSong(int dificuldade)
@@ -87,7 +87,7 @@ public class JobsTests
         Assert.True(musica.isPlaying);
     }
 
-    [Fact] // J5
+    [Fact]
     public void FechaQuits()
     {
         Jogo.Iniciar();
@@ -95,7 +95,7 @@ public class JobsTests
         Assert.True(Jogo.Fechou);
     }
 
-    [Fact] // J6
+    [Fact]
     public void NotesSpawnAtTheSpawnerAfterTheDelayThenOncePerGap()
     {
         Duelo();
@@ -108,7 +108,7 @@ public class JobsTests
         Ate(() => Notas.Length == 2);
     }
 
-    [Fact] // J7
+    [Fact]
     public void NoteLeavingTheZoneUntappedIsDestroyedWithTheErrorSound()
     {
         Duelo();
@@ -120,7 +120,7 @@ public class JobsTests
         Assert.True(Jogo.Erro.isPlaying);
     }
 
-    [Fact] // J7, two notes in the zone at once
+    [Fact]
     public void OlderNoteLeavingIsDestroyedAndTheNewerStaysMarked()
     {
         Duelo();
@@ -130,7 +130,7 @@ public class JobsTests
         Assert.True(Jogo.Zona.AtualBall != null);
     }
 
-    [Fact] // J8
+    [Fact]
     public void TapScoresTheNoteInTheZoneElseCountsAMiss()
     {
         Duelo();
@@ -149,7 +149,7 @@ public class JobsTests
         Assert.Equal(-3.23f, Jogo.Zona.transform.position.y);
     }
 
-    [Fact] // J9
+    [Fact]
     public void RoundIsLostOnTheTapAfterMaximoErrosStraightMisses()
     {
         Duelo();
@@ -161,7 +161,7 @@ public class JobsTests
         Assert.Equal(0f, AudioListener.volume);
     }
 
-    [Fact] // J10
+    [Fact]
     public void SongEndingWhileAliveWinsOneTicketOnce()
     {
         Duelo();
@@ -172,7 +172,7 @@ public class JobsTests
         Assert.Equal(1, PlayerPrefs.GetInt("Tickets"));
     }
 
-    [Fact] // J11
+    [Fact]
     public void RetryStartsAfreshAndMenuKeepsOnePlayer()
     {
         Duelo();
